@@ -114,11 +114,25 @@ public class NorsalixLockStateHelper : MonoBehaviour {
     public virtual void TryUnlock(){
         switch(curLockType){
             case 0: //Pirce
+                if(GameData.Instance.settingData.goldCount>=lockData.price){
+                    GameData.Instance.settingData.goldCount-=lockData.price;
+                    GameData.Instance.SaveSettingData();
+                    GameData.Instance.tempUnlockedList.Add(lockData.uniqId);
+                }
                 break;
             case 1: //IAP
+                // A paid purchase redraws through refreshStoreItemEvent.
+                NorsalixStoreController.Instance.PurchaseProduct(lockData.productId);
                 break;
             case 2: //Ads
+                SelneLiaManager.Instance.ShowRvAds((pRes)=>{
+                    if(pRes){
+                        GameData.Instance.tempUnlockedList.Add(lockData.uniqId);
+                    }
+                    UpdateLockState();
+                });
                 break;
         }
+        UpdateLockState();
     }
 }
