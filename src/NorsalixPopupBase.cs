@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,7 +20,9 @@ public class NorsalixPopupBase : MonoBehaviour
 
 	protected virtual void OnBtnClickEvent(string pBtnName)
 	{
-		if (pBtnName == "ClosePopupBtn")
+		// Only the popup on top closes, since every open popup hears the same button name.
+		List<NorsalixPopupBase> pOpenList = NorsalixDialogManager.Instance.popupList;
+		if (pBtnName == "ClosePopupBtn" && pOpenList[pOpenList.Count - 1] == this)
 		{
 			ClosePopup();
 		}
