@@ -69,7 +69,7 @@ namespace GoogleMobileAds.Api
 
 		public BannerView(string pId, AdSize pSize, AdPosition pPosition) { adId = pId; size = pSize; position = pPosition; }
 		public void Show() { Console.WriteLine("[AdMob] banner " + adId + " shown at the " + position); }
-		public void Hide() { Console.WriteLine("[AdMob] banner " + adId + " hidden"); }
+		public void Hide() { }
 		public float GetHeightInPixels() => loaded ? size.Height : 0;
 	}
 
