@@ -73,6 +73,12 @@ public class GameManager : MonoBehaviour, IBackEventLister
 		StartCoroutine(PrepareStartGame());
 	}
 
+	void OnDestroy()
+	{
+		NorsalixEvents.uiButtonClickEvent -= OnButtonClickedEvents;
+		NorsalixEvents.popupClosedEvent -= OnPopupClosedEvent;
+	}
+
 	IEnumerator PrepareStartGame()
 	{
 		ShowOrHideMenuBtns(menuBtnsShowed, 0.01f);
@@ -186,7 +192,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 		float axisDis = 0;
 		int axisIndex = 0;
 		// This guards against a zero dir, which happens when the swipe is parallel to the normal.
-		if (axis == Vector3.zero)
+		if (dir == Vector3.zero)
 			return;
 		for (int i = 0; i != 3; ++i)
 		{
@@ -547,6 +553,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 			File.Delete(pFilePath);
 		}
 		File.WriteAllBytes(pFilePath, screenshotTexture.EncodeToPNG());
+		GameObject.Destroy(screenshotTexture);
 		// Sharing waits until the file is present on disk.
 		while (true)
 		{

@@ -123,8 +123,8 @@ namespace SelneLia
 		}
 
 		/// <summary>
-		/// Returns 0 until InitBanner has created a banner; the value is in pixels, not Unity
-		/// units.
+		/// Returns 0 while no banner exists (before InitBanner or after DestroyBanner); the value
+		/// is in pixels, not Unity units.
 		/// </summary>
 		public float bannerHeight()
 		{
@@ -166,6 +166,7 @@ namespace SelneLia
 				return;
 			}
 			bannerView.Destroy();
+			bannerView = null;
 		}
 
 
