@@ -42,7 +42,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 	/// These are the six world directions a layer can turn about. The order sets which axis wins a
 	/// tie in TryRotateCubesByAxis.
 	/// </summary>
-	private Vector3[] wordAxis = new[] { Vector3.up, Vector3.down, Vector3.right, Vector3.left, Vector3.forward, Vector3.back };
+	private Vector3[] worldAxis = new[] { Vector3.up, Vector3.down, Vector3.right, Vector3.left, Vector3.forward, Vector3.back };
 	private List<Transform> allCubes = new List<Transform>();
 	private List<RotateOperation> userRotateOperation = new List<RotateOperation>();
 	private bool canRotateCubes = false;
@@ -66,9 +66,9 @@ public class GameManager : MonoBehaviour, IBackEventLister
 		NorsalixEvents.uiButtonClickEvent += OnButtonClickedEvents;
 		NorsalixEvents.popupClosedEvent += OnPopupClosedEvent;
 
-		GetComponent<DragRecognizer>().OnGesture += new GestureRecognizerTS<DragGesture>.GestureEventHandler(OnDrageEvent);
-		GetComponent<SwipeRecognizer>().OnGesture += new GestureRecognizerTS<SwipeGesture>.GestureEventHandler(OnSwipeEvent);
-		GetComponent<PinchRecognizer>().OnGesture += new GestureRecognizerTS<PinchGesture>.GestureEventHandler(OnPinchEvent);
+		GetComponent<DragRecognizer>().OnGesture += OnDragEvent;
+		GetComponent<SwipeRecognizer>().OnGesture += OnSwipeEvent;
+		GetComponent<PinchRecognizer>().OnGesture += OnPinchEvent;
 
 		StartCoroutine(PrepareStartGame());
 	}
@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 	}
 
 	private bool isOperateCubes = false;
-	void OnDrageEvent(DragGesture pGesture)
+	void OnDragEvent(DragGesture pGesture)
 	{
 		// Gestures are ignored while any popup is open or while a layer turn is still animating.
 		if (canOperate == false || canRotateCubes == false)
@@ -112,10 +112,10 @@ public class GameManager : MonoBehaviour, IBackEventLister
 			case ContinuousGesturePhase.Updated:
 				if (isOperateCubes == false)
 				{
-					roateEulr.y += pGesture.DeltaMove.x * Time.deltaTime * rotateSpeed;
+					rotateEuler.y += pGesture.DeltaMove.x * Time.deltaTime * rotateSpeed;
 					// Pitch is clamped to ±90° so the view cannot flip over the top.
-					roateEulr.x = Mathf.Clamp(roateEulr.x - pGesture.DeltaMove.y * Time.deltaTime * rotateSpeed, -90f, 90f);
-					roateEulr.z = 0;
+					rotateEuler.x = Mathf.Clamp(rotateEuler.x - pGesture.DeltaMove.y * Time.deltaTime * rotateSpeed, -90f, 90f);
+					rotateEuler.z = 0;
 				}
 				break;
 			case ContinuousGesturePhase.Ended:
@@ -148,8 +148,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 					// Every axis except the hit face's normal is stretched to 1000. This turns the
 					// collider into a thin, wide plane, so the end-of-swipe ray lands on the same
 					// face plane even when the finger leaves the piece.
-					float tempFval = Mathf.Abs(Mathf.Abs(localPoint[i]) - 0.5f);
-					if (tempFval < 0.0001f)
+					if (Mathf.Abs(Mathf.Abs(localPoint[i]) - 0.5f) < 0.0001f)
 						continue;
 					tempSize[i] = 1000;
 				}
@@ -178,9 +177,9 @@ public class GameManager : MonoBehaviour, IBackEventLister
 		float tempVal = 0f;
 		// maxVal starts from the Dot with the first axis, and >= lets a later axis win ties. The
 		// result is the world axis closest to dir.
-		float maxVal = Vector3.Dot(dir, wordAxis[0]); ;
+		float maxVal = Vector3.Dot(dir, worldAxis[0]);
 		Vector3 axis = dir;
-		foreach (Vector3 nnAxis in wordAxis)
+		foreach (Vector3 nnAxis in worldAxis)
 		{
 			tempVal = Vector3.Dot(dir, nnAxis);
 			if (tempVal >= maxVal)
@@ -199,8 +198,8 @@ public class GameManager : MonoBehaviour, IBackEventLister
 			if ((int)Mathf.Abs(axis[i]) == 1)
 			{
 				axisIndex = i;
-				// axisDis is the piece's coordinate along the axis, offset by the axis sign. Line
-				// 177 adds that sign back, so the group is every piece in the same slice.
+				// axisDis is the piece's coordinate along the axis, offset by the axis sign. The
+				// group test below adds that sign back, so the group is every piece in the same slice.
 				axisDis = pCube.position[i] - axis[i];
 				break;
 			}
@@ -300,7 +299,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 		while (pRandomTimes > 0)
 		{
 			RotateOperation pOpe = new RotateOperation();
-			pOpe.rotateAxis = wordAxis[Random.Range(0, wordAxis.Length)];
+			pOpe.rotateAxis = worldAxis[Random.Range(0, worldAxis.Length)];
 			Transform pRandomCube = allCubes[Random.Range(0, allCubes.Count)];
 			float pDis = 0;
 			int axisIndex = 0;
@@ -364,7 +363,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 	private int curTime;
 	private float timeCount;
 
-	private Vector3 roateEulr = Vector3.zero;
+	private Vector3 rotateEuler = Vector3.zero;
 	public GameObject timeEnableUi;
 	public GameObject timeDisableUi;
 	public Text timeText;
@@ -395,8 +394,8 @@ public class GameManager : MonoBehaviour, IBackEventLister
 				curTime += 1;
 				UpdateTimeText();
 			}
-			// The view eases toward roateEulr rather than snapping to it.
-			rotateParent.rotation = Quaternion.Lerp(rotateParent.rotation, Quaternion.Euler(roateEulr), Time.deltaTime * 20);
+			// The view eases toward rotateEuler rather than snapping to it.
+			rotateParent.rotation = Quaternion.Lerp(rotateParent.rotation, Quaternion.Euler(rotateEuler), Time.deltaTime * 20);
 		}
 	}
 
@@ -451,7 +450,7 @@ public class GameManager : MonoBehaviour, IBackEventLister
 				break;
 			case "ResumeAngleBtn":
 				rotateParent.localEulerAngles = new Vector3(30, 45, 0);
-				roateEulr = rotateParent.rotation.eulerAngles;
+				rotateEuler = rotateParent.rotation.eulerAngles;
 				scaleParent.localScale = Vector3.one * 0.75f;
 				break;
 			case "RecordTimeBtn":
@@ -583,18 +582,17 @@ public class GameManager : MonoBehaviour, IBackEventLister
 
 		// This keeps the cube the same overall size at any row count. Each piece is scaled by
 		// 10*0.4/curRow, for example 4/3 ≈ 1.33 for 3 rows.
-		float pScale = ((float)maxRow * minSize) / curRow;
+		float pScale = (maxRow * minSize) / curRow;
 		cubesParent.localScale = pScale * Vector3.one;
 
 		rotateParent.localEulerAngles = new Vector3(30, 45, 0);
-		roateEulr = rotateParent.rotation.eulerAngles;
+		rotateEuler = rotateParent.rotation.eulerAngles;
 		scaleParent.localScale = Vector3.one * 0.75f;
 
 		for (int i = 0; i < cubesParent.childCount; i++)
 		{
-			var pNode = cubesParent.GetChild(i).gameObject;
 			// Destroy is deferred, so these old children still exist for the rest of this frame.
-			Destroy(pNode);
+			Destroy(cubesParent.GetChild(i).gameObject);
 		}
 
 		int totalIndex = 0;
@@ -616,20 +614,20 @@ public class GameManager : MonoBehaviour, IBackEventLister
 					// three axes. Only the visible outer shell is built.
 					if ((Mathf.Abs(tempX) - Mathf.Abs(xp)) >= 1f && (Mathf.Abs(tempY) - Mathf.Abs(yp)) >= 1f && (Mathf.Abs(tempZ) - Mathf.Abs(zp)) >= 1f)
 						continue;
-					GameObject pPerfab = Resources.Load<GameObject>(cubePrefab);
-					pPerfab = Instantiate(pPerfab);
-					pPerfab.name = string.Format("CubePrefab_{0}[{1}_{2}_{3}]", totalIndex, xp, yp, zp);
+					GameObject pPrefab = Resources.Load<GameObject>(cubePrefab);
+					pPrefab = Instantiate(pPrefab);
+					pPrefab.name = string.Format("CubePrefab_{0}[{1}_{2}_{3}]", totalIndex, xp, yp, zp);
 					for (int i = 0; i < 6; i++)
 					{
 						// The prefab's first six children are its faces, and each gets a fixed
 						// colour material.
-						pPerfab.transform.GetChild(i).GetComponent<Renderer>().material = matGroup[i];
+						pPrefab.transform.GetChild(i).GetComponent<Renderer>().material = matGroup[i];
 					}
-					pPerfab.transform.SetParent(cubesParent);
-					pPerfab.transform.localScale = Vector3.one;
-					pPerfab.transform.localEulerAngles = Vector3.zero;
-					pPerfab.transform.localPosition = new Vector3(xp, yp, zp);
-					allCubes.Add(pPerfab.transform);
+					pPrefab.transform.SetParent(cubesParent);
+					pPrefab.transform.localScale = Vector3.one;
+					pPrefab.transform.localEulerAngles = Vector3.zero;
+					pPrefab.transform.localPosition = new Vector3(xp, yp, zp);
+					allCubes.Add(pPrefab.transform);
 					totalIndex++;
 				}
 			}

@@ -17,11 +17,11 @@ public class GameSelectRowItem : NorsalixCommButtonView
 
 	public static GameSelectRowItem CreateRowItem(int pRow, Transform pParent)
 	{
-		GameObject pPerfab = Resources.Load<GameObject>("GameSelectRowItem");
-		pPerfab = GameObject.Instantiate(pPerfab);
-		pPerfab.transform.SetParent(pParent);
-		pPerfab.transform.localScale = Vector3.one;
-		var pItem = pPerfab.GetComponent<GameSelectRowItem>();
+		GameObject pPrefab = Resources.Load<GameObject>("GameSelectRowItem");
+		pPrefab = GameObject.Instantiate(pPrefab);
+		pPrefab.transform.SetParent(pParent);
+		pPrefab.transform.localScale = Vector3.one;
+		var pItem = pPrefab.GetComponent<GameSelectRowItem>();
 		pItem.selfRow = pRow;
 		pItem.InitUis();
 		return pItem;
