@@ -25,19 +25,19 @@ public class NorsalixIapButtonView : NorsalixCommButtonView {
             return;
         }
 
-        InitButonStatus();
+        InitButtonStatus();
 
         // Subscribed after the first draw and removed in ProcessDestroy, so a destroyed button is
         // never redrawn.
-        NorsalixEvents.refreshStoreItemEvent += InitButonStatus;
+        NorsalixEvents.refreshStoreItemEvent += InitButtonStatus;
     }
 
     protected override void ProcessDestroy(){
         base.ProcessDestroy();
-        NorsalixEvents.refreshStoreItemEvent -= InitButonStatus;
+        NorsalixEvents.refreshStoreItemEvent -= InitButtonStatus;
     }
 
-    private void InitButonStatus(){
+    private void InitButtonStatus(){
         //保证去除广告的样式正常
         if(Application.platform == RuntimePlatform.Android && productId == StoreProductId.Noads && resetPos){
             Vector3 pos = transform.localPosition;

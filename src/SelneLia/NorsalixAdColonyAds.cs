@@ -12,7 +12,7 @@ namespace SelneLia
 	{
 		private InterstitialAd adColonyAds;
 
-		private bool isConfiged = false;
+		private bool isConfigured = false;
 		private bool isRequesting = false;
 		private bool isConfigProcessing = false;
 
@@ -55,7 +55,7 @@ namespace SelneLia
 				isConfigProcessing = false;
 				// Counts as configured only when at least one zone comes back; a null or empty
 				// list leaves it false so the next request configures again.
-				isConfiged = f != null && f.Count > 0;
+				isConfigured = f != null && f.Count > 0;
 			};
 
 			Ads.OnRequestInterstitial += delegate(InterstitialAd f) {
@@ -85,7 +85,7 @@ namespace SelneLia
 		}
 
 		//配置adcolony
-		void ConfigurateAdColony()
+		void ConfigureAdColony()
 		{
 			// Cleared only by the completion event, so repeat calls meanwhile do not configure
 			// twice.
@@ -104,8 +104,8 @@ namespace SelneLia
 		{
 			// Until configuration succeeds this only starts it and returns, so the caller must
 			// call again later to actually request an ad.
-			if (!isConfiged) {
-				ConfigurateAdColony ();
+			if (!isConfigured) {
+				ConfigureAdColony ();
 				return;
 			}
 

@@ -42,8 +42,7 @@ namespace SelneLia
 		public bool IsRvReady()
 		{
 			// isSupported is checked first, so IsReady is never queried on unsupported platforms.
-			bool bRvReady = Advertisement.isSupported && Advertisement.IsReady (unityAdsName);
-			return bRvReady;
+			return Advertisement.isSupported && Advertisement.IsReady (unityAdsName);
 		}
 
 		public void RequestRvAds()
@@ -56,13 +55,13 @@ namespace SelneLia
 		public void ShowRvAds()
 		{
 			ShowOptions options = new ShowOptions {
-				resultCallback = pRvSult => 
+				resultCallback = pRvResult => 
 				{
 					if (resultAction != null)
 					{
 						// Reports true only for Finished; skipped or failed shows report false,
 						// and nothing is reported if no listener is set.
-						resultAction(pRvSult == ShowResult.Finished);
+						resultAction(pRvResult == ShowResult.Finished);
 					}
 				},
 			};
